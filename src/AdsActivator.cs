@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class AdsActivator : MonoBehaviour {
+	
+	public GameObject[] ads;
+	// Use this for initialization
+	void Awake() {
+        for(int i = 0; i < ads.Length; i++)
+        {
+            if(ads[i] != null)
+            {
+                ads[i].SetActive(true);
+            }
+        }
+	}
+}
