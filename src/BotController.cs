@@ -155,7 +155,7 @@ public class BotController : MonoBehaviour {
 	
 	void Update() {
 		
-		if (gm.gameState == GameManager.GameState.PLAY) {
+		if (gm.gameState == GameManager.GameState.Play) {
 			if (!isded) {
 				if (healthCurrent > 0) {
 					

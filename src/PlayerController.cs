@@ -1143,7 +1143,7 @@ public class PlayerController : MonoBehaviour
 	}
     void Update()
     {
-		if (gm.gameState == GameState.Game) {
+		if (gm.gameState == GameManager.GameState.Play) {
 			if (rageCurrent > 90) {
 				attackButtonCoolDown.CD_multiplier = 0.5f;
 				slamButtonCoolDown.CD_multiplier = 0.5f;
@@ -1213,7 +1213,7 @@ public class PlayerController : MonoBehaviour
             oxygenCurrent = oxygenMax;
 		if (rageCurrent > rageMax)
 			rageCurrent = rageMax;
-		if (gm.gameState == GameState.Game)
+		if (gm.gameState == GameManager.GameState.Play)
 		{
 			UpdateStats();
 			AnimUpdate();
@@ -1239,7 +1239,7 @@ public class PlayerController : MonoBehaviour
 
     public void FixedUpdate()
     {
-        if (gm.gameState == GameState.Game)
+        if (gm.gameState == GameManager.GameState.Play)
         {
             UpdateMovement();
         }
