@@ -297,10 +297,10 @@ public class GameManager : MonoBehaviour
     {
 
 
-        // LevelCurrent is not raised past 18, so level 18 repeats.
-        if (playerInfo.LevelCurrent != 18)
+        // Win has already raised LevelCurrent; it is not let past 18, so level 18 repeats.
+        if (playerInfo.LevelCurrent > 18)
         {
-            playerInfo.LevelCurrent += 1;
+            playerInfo.LevelCurrent = 18;
         }
 
 

@@ -934,6 +934,7 @@ public class PlayerController : MonoBehaviour
             player.transform.Translate(Vector3.forward * slamSpeed * Time.fixedDeltaTime * (Angle.x / 80));
 
             slamSpeed += Time.fixedDeltaTime*20;
+            RealPlayerController.Instance.RaycastSlam();
         }
     }
 
@@ -1176,6 +1177,7 @@ public class PlayerController : MonoBehaviour
             FadeDeath.GetComponent<Image>().enabled = true;
             animstate = 12;
             gm.Lose();
+            StartCoroutine(death());
         }
 
 
@@ -1217,6 +1219,8 @@ public class PlayerController : MonoBehaviour
 		{
 			UpdateStats();
 			AnimUpdate();
+			AnimalEvents();
+			LastDamageCheck();
 			UpdateMissionCheck();
 			UpdateDebug();
 			UpdateCombo();

@@ -36,7 +36,8 @@ namespace Play
             Btn("YouTube", modes, youTube.OpenUrlYouTube);
             Btn("Website", modes, () => browser.OpenHTML("https://example.com/"));
 
-            menu.locked = new GameObject[18];
+            // Winning level 18 opens a 19th slot, so the locks go one past the levels.
+            menu.locked = new GameObject[19];
             for (int i = 0; i < 18; i++)
             {
                 int level = i + 1;
@@ -44,6 +45,7 @@ namespace Play
                 // Level 1 is always open, so its lock starts hidden.
                 menu.locked[i] = Img("Lock" + level, button, i > 0).gameObject;
             }
+            menu.locked[18] = Img("Lock19", Img("MoreLevels", levels).gameObject).gameObject;
             Btn("Back", levels, () => levels.SetActive(false), () => modes.SetActive(true));
 
             menu.modes = modes;
