@@ -188,13 +188,28 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// The impulse that separates the bodies in one step, along the axis of least overlap,
+        /// pointing from this body toward the other one.
+        /// </summary>
         static Collision Contact(Collider self, Collider other, Vector3 point, Bounds own, Bounds theirs)
         {
-            // The impulse points from this body toward the other one, sized by the overlap.
-            Vector3 toOther = ((theirs.min + theirs.max) - (own.min + own.max)) * 0.5f;
+            Vector3 overlap = Min(own.max, theirs.max) - Max(own.min, theirs.min);
+            Vector3 toOther = (theirs.min + theirs.max) - (own.min + own.max);
+            int axis = overlap.x <= overlap.y && overlap.x <= overlap.z ? 0 : overlap.y <= overlap.z ? 1 : 2;
+            float depth = Math.Max(axis == 0 ? overlap.x : axis == 1 ? overlap.y : overlap.z, 0);
+            float side = axis == 0 ? toOther.x : axis == 1 ? toOther.y : toOther.z;
+            if (Math.Abs(side) < 1e-5f) side = self.GetHashCode() < other.GetHashCode() ? 1 : -1;
+            Vector3 dir = Vector3.zero;
+            if (axis == 0) dir.x = Math.Sign(side); else if (axis == 1) dir.y = Math.Sign(side); else dir.z = Math.Sign(side);
             Rigidbody rb = self.attachedRigidbody;
             float mass = rb != null ? rb.mass : 1;
-            return new Collision { collider = other, contacts = new[] { new ContactPoint { point = point } }, impulse = toOther.normalized * mass };
+            return new Collision
+            {
+                collider = other,
+                contacts = new[] { new ContactPoint { point = point } },
+                impulse = dir * (mass * depth / Time.fixedDeltaTime)
+            };
         }
 
         static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));

@@ -250,8 +250,10 @@ namespace Play
             if (blaster)
             {
                 GameObject gun = Obj("Gun", bodyPart, 0, 1, 1.2f);
-                gun.AddComponent<Blaster>().laserBeam = laser;
-                bodyPart.AddComponent<BlasterController>().blasters = new[] { gun.GetComponent<Blaster>() };
+                Blaster gunBlaster = gun.AddComponent<Blaster>();
+                gunBlaster.laserBeam = laser;
+                gunBlaster.directionRandomizer = 0.02f;
+                bodyPart.AddComponent<BlasterController>().blasters = new[] { gunBlaster };
                 // The attack clip's event, as the editor would hold it.
                 animator.AddEvent("attack", "Blast", 0, 1f);
             }
