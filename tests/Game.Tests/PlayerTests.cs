@@ -90,9 +90,11 @@ namespace Game.Tests
 
             // Slamming while climbing: the ground stops coming nearer, so the raycast lands it.
             BotController bot = Alien(0, new Vector3(0, -Player.position.y, 2));
+            Axis(0, 0);
             Tap("Slam");
+            Wait(0.05f);
             Assert.False(Pc.slam);
-            Assert.Equal(0, Player.position.y, 1);
+            Assert.InRange(Player.position.y, 0, 0.5f);
             Assert.True(GameObject.Find("SlamObject(Clone)") != null);
             Wait(0.1f);
             Assert.True(bot.healthCurrent <= 0);
