@@ -28,11 +28,12 @@ namespace Play
             gm.screenLose = screenLose;
             gm.screenLoseWithAd = Panel("ScreenLoseWithAd", canvas, false);
 
-            // A panel that opens over the game pauses it as a shop; closing it resumes play.
-            void Open(GameObject panel, string state)
+            // A panel that opens pauses the game, in place of the HUD or over it; closing it resumes
+            // play.
+            void Open(GameObject panel, string state, bool overHud = false)
             {
                 gm.ChangeState(state);
-                screenGame.SetActive(false);
+                screenGame.SetActive(overHud);
                 panel.SetActive(true);
             }
             void Close(GameObject panel)
@@ -103,8 +104,8 @@ namespace Play
             Host.Cover(openTrails, gm.trailsShopLock);
             gm.btnBuyJetpack = Btn("BuyJetpack", menu, gm.BuyJetpack);
             Btn("OpenSkinShop", menu, () => Open(skinShop, "Shop"));
-            Btn("OpenUpgrades", menu, () => Open(upgrades, "Shop"));
-            Btn("OpenSkills", menu, () => Open(skills, "Shop"));
+            Btn("OpenUpgrades", menu, () => Open(upgrades, "Shop", true));
+            Btn("OpenSkills", menu, () => Open(skills, "Shop", true));
 
             Btn("Resume", screenPause, () => Close(screenPause));
             GameObject restart = Btn("Restart", screenPause);
