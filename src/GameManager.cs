@@ -118,6 +118,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     IEnumerator CheckFPS()
     {
+        lastFrameCount = Time.frameCount;
         yield return new WaitForSeconds(5);
 
         if (lastFrameCount + 100 > Time.frameCount)

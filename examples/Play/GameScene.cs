@@ -51,8 +51,8 @@ namespace Play
             GameObject water = Obj("Water", null, 40, 0, 0);
             water.tag = "water";
             water.layer = 4;
-            Box(water, new Vector3(0, -0.5f, 0), new Vector3(20, 2, 20), true);
-            GameObject surface = Obj("WaterSurface", water, 0, 0.5f, 0);
+            Box(water, new Vector3(0, 0.5f, 0), new Vector3(20, 2, 20), true);
+            GameObject surface = Obj("WaterSurface", water, 0, 1.5f, 0);
             Mesh(surface, "Water");
             surface.AddComponent<SetRenderQueue>().queues = new[] { 3000 };
             GameObject startPos = Obj("startPos");
