@@ -63,7 +63,9 @@ namespace Play
             sun.AddComponent<DayAndNight>();
             for (int i = 0; i < 3; i++) Oxygen(Obj("Oxygen", null, -8 + 8 * i, 0.5f, 8));
             GameObject door = Obj("Door", null, 0, 0, -15);
-            Box(door, new Vector3(0, 1, 0), new Vector3(4, 4, 4), true);
+            // The trigger rises with the door, so it reaches high enough to hold whoever opened it.
+            Box(door, new Vector3(0, 1, 0), new Vector3(4, 12, 4), true);
+            Mesh(Obj("Panel", door), "Door");
             door.AddComponent<SuperAdvancedDoorsAnimator>().openedPos = new Vector3(0, 4, -15);
             GameObject geyser = Obj("Geyser", null, -20, 0, 20);
             geyser.AddComponent<ParticleSystem>();

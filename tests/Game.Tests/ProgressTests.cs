@@ -88,7 +88,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G10_PauseStopsTimeAndEveryThirdPauseShowsAnAd()
+        public void G10_PauseStopsTimeAndEveryThirdPauseOrThreeQuietMinutesShowAnAd()
         {
             InGame();
             Quiet();
@@ -106,6 +106,9 @@ namespace Game.Tests
             Assert.Contains("Ad: ShowNow", Log(() => Tap("Pause")));
             Assert.Equal(Time.time, Pc.lastAds);
             Tap("Resume");
+            // Three minutes of play without a hit show an ad too.
+            Pc.lastAds = Time.timeSinceLevelLoad - 179;
+            Assert.Contains("Ad: ShowNow", Log(() => Wait(1.5f)));
             Tap("OpenSkills");
             Assert.Equal((GameManager.GameState.Pause, 0f), (Gm.gameState, Time.timeScale));
         }
