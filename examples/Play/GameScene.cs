@@ -39,7 +39,7 @@ namespace Play
             moonbeast.GetComponent<BotController>().agressive = false;
             GameObject puddle = Prefab("Puddle");
             puddle.tag = "water";
-            puddle.layer = 4;
+            puddle.layer = Scenes.WaterLayer;
             Box(puddle, Vector3.zero, new Vector3(3, 1, 3), true);
             GameObject child = Animal(Prefab("Child"));
 
@@ -50,12 +50,12 @@ namespace Play
             Box(ground, new Vector3(0, -1, 0), new Vector3(400, 2, 400), false);
             GameObject water = Obj("Water", null, 40, 0, 0);
             water.tag = "water";
-            water.layer = 4;
+            water.layer = Scenes.WaterLayer;
             Box(water, new Vector3(0, 0.5f, 0), new Vector3(20, 2, 20), true);
             GameObject surface = Obj("WaterSurface", water, 0, 1.5f, 0);
             Mesh(surface, "Water");
             surface.AddComponent<SetRenderQueue>().queues = new[] { 3000 };
-            GameObject startPos = Obj("startPos");
+            Obj("startPos");
             Obj("startPosAllys", null, 3, 0, -3);
             Obj("hatsShopCam", null, 0, 3, 4).transform.rotation = Quaternion.Euler(10, 180, 0);
             Obj("trailsShopCam", null, 0, 3, -4).transform.rotation = Quaternion.Euler(10, 0, 0);
@@ -182,9 +182,9 @@ namespace Play
             // The spawner: points 30 to 120 units from the player spawn, in the forest and the
             // village, and one for a unique creature.
             GameObject spawner = Obj("SpawnBotInit");
-            SpawnBotInit init2 = spawner.AddComponent<SpawnBotInit>();
-            init2.step = 2;
-            init2.botsToSpawn = new[]
+            SpawnBotInit spawnInit = spawner.AddComponent<SpawnBotInit>();
+            spawnInit.step = 2;
+            spawnInit.botsToSpawn = new[]
             {
                 new BotToSpawn(alien, 5, false, true, true),
                 new BotToSpawn(blasterAlien, 3),
