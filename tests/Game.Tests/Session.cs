@@ -19,6 +19,8 @@ namespace Game.Tests
         {
             Fresh(save);
             Host.Start();
+            // The last scene's frame may have paused time, and the menu never resumes it.
+            Time.timeScale = 1;
         }
 
         /// <summary>The game scene, with the tutorial seen unless the save says otherwise.</summary>
