@@ -22,8 +22,6 @@ public class HealthIndicator : MonoBehaviour {
 		proc = botc.healthCurrent / botc.healthMax;
 
         if (proc <= 0) {
-            // Destroy runs at the end of the frame, so the code below still runs this frame.
-            Destroy(gameObject);
         	proc = 0;
         }
 		

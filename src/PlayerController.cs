@@ -1190,15 +1190,6 @@ public class PlayerController : MonoBehaviour
             speedFocus = 1f;
             speedTimer = 0;
         }
-        if (speedTimer > 0)
-        {
-            speedTimer -= Time.deltaTime;
-        }
-        else
-        {
-            speedTimer = 0;
-            speedFocus = 1f;
-        }
        
             barHealth.fillAmount = (float)(healthCurrent) / healthMax;
             barEnergy.fillAmount = (float)(energyCurrent) / energyMax;

@@ -49,6 +49,10 @@ namespace Game.Tests
             (Pc.energyCurrent, Pc.rageCurrent) = (100, 40);
             Tap("Run");
             Assert.Equal(2, Pc.speedFocus);
+            Wait(4);
+            Assert.Equal(2, Pc.speedFocus);
+            Wait(1.1f);
+            Assert.Equal(1, Pc.speedFocus);
             (Pc.energyCurrent, Pc.healthCurrent) = (100, 20);
             Tap("Heal");
             Assert.Equal(70, Pc.healthCurrent);
@@ -67,6 +71,8 @@ namespace Game.Tests
             food.healthCurrent = 0;
             Wait(0.2f);
             Assert.Equal("food", food.tag);
+            HealthIndicator bar = food.GetComponentInChildren<HealthIndicator>();
+            Assert.NotNull(bar);
             Assert.True(Shown("Eat"));
             Pc.oxygenCurrent = 50;
             int xp = Gm.playerInfo.XP;
@@ -75,6 +81,7 @@ namespace Game.Tests
             Assert.Equal(xp + 6, Gm.playerInfo.XP);
             Assert.Equal(1, food.eatTimes);
             Wait(0.1f);
+            Assert.Equal(-0.667f, bar.indb.localScale.x, 3);
             Tap("Eat");
             Wait(0.1f);
             Tap("Eat");
@@ -139,7 +146,6 @@ namespace Game.Tests
             Wait(0.1f);
             Tap("Attack");
             Assert.False(chaser.GetComponentInChildren<Animator>().GetComponentsInChildren<Rigidbody>()[0].isKinematic);
-            Assert.True(bar == null);
             Wait(5);
             Assert.True(chaser == null);
             Assert.True(GameObject.Find("DeathParticles(Clone)") != null);
