@@ -96,6 +96,7 @@ namespace UnityEngine
             invokes.Clear();
             pendingDestroy.Clear();
             Physics.Reset();
+            RenderSettings.Reset();
             sceneName = name;
             Time.sinceLevelLoad = 0;
             loading = true;

@@ -116,6 +116,8 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         const float touchMargin = 0.01f;
+        /// <summary>The friction of Unity's default physic material.</summary>
+        const float friction = 0.6f;
         static readonly bool[,] ignoredLayers = new bool[32, 32];
         static HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> collisionPairs = new HashSet<(Collider, Collider)>();
@@ -143,7 +145,7 @@ namespace UnityEngine
                 if (rb.isKinematic || (rb.constraints & RigidbodyConstraints.FreezePosition) == RigidbodyConstraints.FreezePosition) continue;
                 if (rb.useGravity) rb.velocity += gravity * dt;
                 rb.transform.position += rb.velocity * dt;
-                Rest(rb, colliders);
+                Rest(rb, colliders, dt);
             }
             var triggers = new HashSet<(Collider, Collider)>();
             var collisions = new HashSet<(Collider, Collider)>();
@@ -215,9 +217,13 @@ namespace UnityEngine
         static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
         static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
 
-        /// <summary>Lifts the body onto the top of any static solid collider it has sunk into.</summary>
-        static void Rest(Rigidbody rb, Collider[] colliders)
+        /// <summary>
+        /// Lifts the body onto the top of any static solid collider it has sunk into; there its
+        /// weight's friction slows the horizontal speed.
+        /// </summary>
+        static void Rest(Rigidbody rb, Collider[] colliders, float dt)
         {
+            bool grounded = false;
             foreach (Collider own in colliders)
             {
                 if (own.isTrigger || own.attachedRigidbody != rb) continue;
@@ -228,8 +234,13 @@ namespace UnityEngine
                     if (!a.Touches(b, 0) || a.min.y + a.max.y < b.min.y + b.max.y || a.min.y >= b.max.y) continue;
                     rb.transform.position += Vector3.up * (b.max.y - a.min.y);
                     if (rb.velocity.y < 0) rb.velocity.y = 0;
+                    grounded = true;
                 }
             }
+            if (!grounded || !rb.useGravity) return;
+            Vector3 slide = new Vector3(rb.velocity.x, 0, rb.velocity.z);
+            float speed = slide.magnitude, loss = friction * Math.Abs(gravity.y) * dt;
+            rb.velocity -= speed > loss ? slide * (loss / speed) : slide;
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = -1) =>

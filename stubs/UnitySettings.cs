@@ -110,8 +110,17 @@ namespace UnityEngine
 
     public static class RenderSettings
     {
-        public static Color fogColor = new Color(0.5f, 0.5f, 0.5f);
-        public static float ambientIntensity = 1;
+        public static Color fogColor;
+        public static float ambientIntensity;
+
+        static RenderSettings() => Reset();
+
+        /// <summary>The settings that each scene holds, applied when it loads.</summary>
+        internal static void Reset()
+        {
+            fogColor = new Color(0.5f, 0.5f, 0.5f);
+            ambientIntensity = 1;
+        }
     }
 
     /// <summary>The log goes to standard error.</summary>

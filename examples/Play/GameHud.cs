@@ -117,7 +117,6 @@ namespace Play
             Btn("LevelList", screenPause, () => gm.LoadMenu(1));
             Btn("RateGame", screenPause, () => gm.OpenGameURL(gm.gameURL));
             Btn("NextLevel", screenWin, gm.LevelNext);
-            Btn("Replay", screenWin, gm.LevelRestart);
             Btn("WinMainMenu", screenWin, () => gm.LoadMenu(0));
             Btn("WinLevelList", screenWin, () => gm.LoadMenu(1));
             Btn("Continue", screenLose, () => Close(screenLose));
@@ -195,8 +194,9 @@ namespace Play
             }
             Btn("CloseUpgrades", upgrades, () => Close(upgrades));
 
-            // The skill points window.
-            SP_upgradeMenu sp = skills.AddComponent<SP_upgradeMenu>();
+            // The skill points window; its script sits on the Canvas, so that it applies the saved
+            // skills when the level loads, after GameManager has loaded the save.
+            SP_upgradeMenu sp = canvas.AddComponent<SP_upgradeMenu>();
             gm.sp = sp;
             sp.Text_AvailableSkillPoints = Label("SkillPoints", skills);
             sp.Text_SpNeedDamage = Label("DamageCost", skills);

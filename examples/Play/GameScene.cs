@@ -234,7 +234,12 @@ namespace Play
             Box<CapsuleCollider>(a, new Vector3(0, 1, 0), false).height = 2;
             GameObject bodyPart = Obj("Body", a);
             Animator animator = bodyPart.AddComponent<Animator>();
-            Obj("Bone", bodyPart, 0, 1, 0).AddComponent<Rigidbody>();
+            GameObject bone = Obj("Bone", bodyPart, 0, 1, 0);
+            // The one bone stands for the whole ragdoll: the ragdoll wizard's total mass, and a
+            // collider on a layer that meets only the ground.
+            bone.layer = Scenes.RagdollLayer;
+            bone.AddComponent<Rigidbody>().mass = 20;
+            Box(bone, Vector3.zero, new Vector3(0.6f, 0.6f, 1.2f), false);
             GameObject head = Obj("Head", a, 0, 1.2f, 0.6f);
             GameObject bar = Obj("HealthBar", a, 0, 2.5f, 0);
             HealthIndicator indicator = bar.AddComponent<HealthIndicator>();

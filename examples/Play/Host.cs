@@ -24,6 +24,8 @@ namespace Play
             Start();
             string line;
             while ((line = Console.In.ReadLine()) != null) Execute(line);
+            // The player quits at the end of input, and Unity's player writes PlayerPrefs then.
+            PlayerPrefs.Save();
         }
 
         public static void Start()

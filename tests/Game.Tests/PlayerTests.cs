@@ -68,6 +68,9 @@ namespace Game.Tests
             Wait(1.5f);
             Assert.False(Pc.inair);
             Assert.Equal(0, Player.position.y, 1);
+            Vector3 landed = Player.position;
+            Wait(1);
+            Assert.True(Vector3.Distance(landed, Player.position) < 0.1f, "slid from " + landed + " to " + Player.position);
 
             Player.position = new Vector3(300, -5, 0);
             Wait(0.1f);

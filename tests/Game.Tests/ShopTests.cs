@@ -111,15 +111,16 @@ namespace Game.Tests
         [Fact]
         public void G15_SkillPointsBuyDamageSpeedDashAndHerd_ExpAndRewards()
         {
-            InGame(("AvailableSkillPoints", 3), ("xpCurrency", 200), ("skillHeal", 1));
+            InGame(("AvailableSkillPoints", 6), ("Skill_1_lvl", 3), ("xpCurrency", 200), ("skillHeal", 1));
             Quiet();
+            Assert.Equal(1.3f, Pc.runSpeed_multiplier, 3);
             Tap("OpenSkills");
-            Assert.Equal("Available Skill Points (SP): 3", Text("SkillPoints"));
+            Assert.Equal("Available Skill Points (SP): 6", Text("SkillPoints"));
             Tap("UpgradeDamage");
-            Assert.Equal((1, 2), (PlayerPrefs.GetInt("Skill_0_lvl"), PlayerPrefs.GetInt("AvailableSkillPoints")));
+            Assert.Equal((1, 5), (PlayerPrefs.GetInt("Skill_0_lvl"), PlayerPrefs.GetInt("AvailableSkillPoints")));
             Assert.Equal(1.05f, Pc.dmg_multiplier, 3);
             Tap("UpgradeSpeed");
-            Assert.Equal(1.1f, Pc.runSpeed_multiplier, 3);
+            Assert.Equal(1.4f, Pc.runSpeed_multiplier, 3);
             Tap("UpgradeDash");
             Assert.Equal(0.9f, GameObject.Find("HealCooldown").GetComponent<btnCd>().CD_multiplier, 3);
             Tap("LvlUP");
