@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics (UnityEngine: Physics, Rigidbody, Collider, BoxCollider,
 // SphereCollider, CapsuleCollider, Collision, ContactPoint, CharacterJoint). Plain physics: bodies
-// move by their velocity, rest on top of static colliders, and every collider is taken as a
-// world-aligned box for triggers, collisions and raycasts.
+// move by their velocity, rest with friction on top of static colliders, and every collider is
+// taken as a world-aligned box for triggers, collisions and raycasts.
 using System;
 using System.Collections.Generic;
 using System.Linq;
