@@ -294,9 +294,10 @@ public class BotController : MonoBehaviour {
 			// Outside PLAY the timer counts down, and after 30 seconds the bot is removed.
 			dedtimer-= Time.deltaTime;
 			if(dedtimer<0){
-				// Both calls repeat every frame once the timer runs out.
+				// Runs once: Update is switched off while the particles and removal play out.
 				StartCoroutine(DeathParticles(4.8f));
 				Destroy(gameObject, 5f);
+				enabled = false;
 				}
 		}
 	}

@@ -49,10 +49,9 @@ public class CustomizeController : MonoBehaviour
 	    
         if (randomizate)
         {
-            // Random.value can equal 1, which would give an index one past the end.
-            UpdateHat((int)(Random.value * availableHats.Length));
-            UpdateSkin((int)(Random.value * textures.Length));
-            UpdateTrail((int)(Random.value * availableTrails.Length));
+            UpdateHat(Random.Range(0, availableHats.Length));
+            UpdateSkin(Random.Range(0, textures.Length));
+            UpdateTrail(Random.Range(0, availableTrails.Length));
         }
 	    
     }

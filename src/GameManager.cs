@@ -155,10 +155,11 @@ public class GameManager : MonoBehaviour
         // starts inactive.
         CustomizeController.instance.availableTrails[selectedTrail].SetActive(false);
 
-        // This overrides the Pause that LoadPlayerData sets when the tutorial is unseen, because
-        // Start runs after Awake. Only the explicit timeScale in that load stays at 0 until this
-        // call.
-        ChangeState("Play");
+        // The Pause that LoadPlayerData sets while the tutorial is unseen stays until it is closed.
+        if (tutor != 0)
+        {
+            ChangeState("Play");
+        }
 
 
         if (playerInfo.jetpackBought)
@@ -206,7 +207,7 @@ public class GameManager : MonoBehaviour
                 // Ads after a purchase are throttled to one per 30 seconds of real time. Buy has
                 // just run the same check and stamp, so this branch shows no second ad for the
                 // same purchase.
-                if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup)
+                if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup || PlayerPrefs.GetFloat("lastAds") > Time.realtimeSinceStartup)
                 {
                     PlayerPrefs.SetFloat("lastAds", Time.realtimeSinceStartup);
                     gb.ShowNow();
@@ -356,7 +357,7 @@ public class GameManager : MonoBehaviour
     {
         if (playerInfo.xpCurrency > price)
         {
-            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup)
+            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup || PlayerPrefs.GetFloat("lastAds") > Time.realtimeSinceStartup)
             {
                 PlayerPrefs.SetFloat("lastAds", Time.realtimeSinceStartup);
                 GBNHZshow.Instance.ShowNow();

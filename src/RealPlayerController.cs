@@ -127,13 +127,16 @@ public class RealPlayerController : MonoBehaviour
 
         if (hit.collider == null)
         {
-            // If nothing is found below, it casts upward and puts the player 1 unit above that
-            // surface.
+            // If nothing is found below, it casts upward and puts the player 1 unit above the
+            // surface found there, if any.
             r = new Ray(transform.position, Vector3.up);
 
             Physics.Raycast(r, out hit, Mathf.Infinity, (1 << 12));
 
-            transform.position = hit.point + Vector3.up;
+            if (hit.collider != null)
+            {
+                transform.position = hit.point + Vector3.up;
+            }
         }
 
         if (hit.collider != null)

@@ -140,9 +140,9 @@ public class SP_upgradeMenu : MonoBehaviour
 
 	public void BTN_UpgradeSkill(int index)
 	{
-		// Ads show at most once every 30 seconds of real time, tracked across sessions through
-		// PlayerPrefs.
-		if (PlayerPrefs.GetFloat("lastAds") + 30f < Time.realtimeSinceStartup)	{
+		// Ads show at most once every 30 seconds of real time, tracked through PlayerPrefs; a stamp
+		// ahead of the clock was left by an earlier launch and no longer counts.
+		if (PlayerPrefs.GetFloat("lastAds") + 30f < Time.realtimeSinceStartup || PlayerPrefs.GetFloat("lastAds") > Time.realtimeSinceStartup)	{
 			PlayerPrefs.SetFloat("lastAds", Time.realtimeSinceStartup);    GBNHZshow.Instance.ShowNow();	
 		}
 		string StatName = "Skill_"+index+"_lvl";
@@ -174,7 +174,7 @@ public class SP_upgradeMenu : MonoBehaviour
 			gameManager.playerInfo.xpCurrency-=EXCHANGE_MONEY;
 			playerController.UpdateStatsNow();
 			
-			if (PlayerPrefs.GetFloat("lastAds") + 30f < Time.realtimeSinceStartup)	{
+			if (PlayerPrefs.GetFloat("lastAds") + 30f < Time.realtimeSinceStartup || PlayerPrefs.GetFloat("lastAds") > Time.realtimeSinceStartup)	{
 				PlayerPrefs.SetFloat("lastAds", Time.realtimeSinceStartup);    GBNHZshow.Instance.ShowNow();	
 			}
 		}

@@ -79,8 +79,9 @@ public class SpawnBotInit : MonoBehaviour
 		}
 		
 		if(GameObject.Find("Player")==null){
-			// With no player, step stays 0 so Update never touches the unset arrays.
+			// With no player, Update is switched off so it never touches the unset arrays.
 			step=0;
+			enabled=false;
 			return;
 		}
 		

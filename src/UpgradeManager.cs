@@ -261,7 +261,7 @@ public class UpgradeManager : MonoBehaviour
         {
             // Throttles the interstitial to at most once per 30 seconds of realtime; the timestamp
             // is written before ShowNow so a repeated tap cannot show it twice.
-            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup)
+            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup || PlayerPrefs.GetFloat("lastAds") > Time.realtimeSinceStartup)
             {
                 PlayerPrefs.SetFloat("lastAds", Time.realtimeSinceStartup);
 
@@ -278,7 +278,7 @@ public class UpgradeManager : MonoBehaviour
         }
         else if (varName == "wt" && waterLvl < 10 && gm.playerInfo.xpCurrency >= waterCount)
         {
-            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup)
+            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup || PlayerPrefs.GetFloat("lastAds") > Time.realtimeSinceStartup)
             {
                 PlayerPrefs.SetFloat("lastAds", Time.realtimeSinceStartup);
 
@@ -291,7 +291,7 @@ public class UpgradeManager : MonoBehaviour
         }
         else if (varName == "ag" && agilityLvl < 10 && gm.playerInfo.xpCurrency >= agilityCount)
         {
-            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup)
+            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup || PlayerPrefs.GetFloat("lastAds") > Time.realtimeSinceStartup)
             {
                 PlayerPrefs.SetFloat("lastAds", Time.realtimeSinceStartup);
 
@@ -306,7 +306,7 @@ public class UpgradeManager : MonoBehaviour
         }
         else if (varName == "fd" && foodLvl < 10 && gm.playerInfo.xpCurrency >= foodCount)
         {
-            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup)
+            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup || PlayerPrefs.GetFloat("lastAds") > Time.realtimeSinceStartup)
             {
                 PlayerPrefs.SetFloat("lastAds", Time.realtimeSinceStartup);
 
@@ -321,7 +321,7 @@ public class UpgradeManager : MonoBehaviour
         }
         else if (varName == "s1" && gm.playerInfo.PLEVEL >= 4 && skillHeal == 0 && gm.playerInfo.xpCurrency >= 1000)
         {
-            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup)
+            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup || PlayerPrefs.GetFloat("lastAds") > Time.realtimeSinceStartup)
             {
                 PlayerPrefs.SetFloat("lastAds", Time.realtimeSinceStartup);
 
@@ -337,7 +337,7 @@ public class UpgradeManager : MonoBehaviour
         }
         else if (varName == "s2" && gm.playerInfo.PLEVEL >= 5 && skillSwipe == 0 && gm.playerInfo.xpCurrency >= 7000)
         {
-            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup)
+            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup || PlayerPrefs.GetFloat("lastAds") > Time.realtimeSinceStartup)
             {
                 PlayerPrefs.SetFloat("lastAds", Time.realtimeSinceStartup);
 
@@ -350,7 +350,7 @@ public class UpgradeManager : MonoBehaviour
         }
         else if (varName == "s3" && gm.playerInfo.PLEVEL >= 5 && skillSearch == 0 && gm.playerInfo.xpCurrency >= 3000)
         {
-            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup)
+            if (PlayerPrefs.GetFloat("lastAds") + 30 < Time.realtimeSinceStartup || PlayerPrefs.GetFloat("lastAds") > Time.realtimeSinceStartup)
             {
                 PlayerPrefs.SetFloat("lastAds", Time.realtimeSinceStartup);
 

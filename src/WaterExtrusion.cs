@@ -18,6 +18,7 @@ public class WaterExtrusion : MonoBehaviour
     private AnimalType animType;
 
     Coroutine currentCoroutine;
+    int waterCount;
 
     BotController botController;
     allyScript ally;
@@ -43,7 +44,7 @@ public class WaterExtrusion : MonoBehaviour
             else
             {
                 player = PlayerController.Instance;
-                if (player != null)
+                if (player != null && transform.parent.GetComponent<RealPlayerController>() != null)
                 {
                     animType = AnimalType.Player;
                 }
@@ -71,12 +72,18 @@ public class WaterExtrusion : MonoBehaviour
             }
             // Seeds the surface height until the first raycast from CheckWaterLevel updates it.
             yPos = transform.position.y;
+            waterCount++;
+            if (currentCoroutine != null)
+            {
+                StopCoroutine(currentCoroutine);
+            }
             currentCoroutine = StartCoroutine(CheckWaterLevel());
         }
     }
     void OnTriggerExit(Collider col)
     {
-        if (col.gameObject.CompareTag("water"))
+        // Leaving one of two overlapping water triggers keeps the owner in water.
+        if (col.gameObject.CompareTag("water") && --waterCount == 0)
         {
             switch (animType)
             {

@@ -27,7 +27,7 @@ namespace Game.Tests
             // The tutorial holds the game still until it is closed for good.
             Vector3 camera = Camera.main.transform.position;
             Wait(1);
-            Assert.Equal(0, Time.timeScale);
+            Assert.Equal((GameManager.GameState.Pause, 0f), (Gm.gameState, Time.timeScale));
             Assert.Equal(camera, Camera.main.transform.position);
             Tap("CloseTutorial");
             Assert.False(Shown("Tutorial"));

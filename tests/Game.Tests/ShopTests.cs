@@ -116,7 +116,9 @@ namespace Game.Tests
             Assert.Equal(1.3f, Pc.runSpeed_multiplier, 3);
             Tap("OpenSkills");
             Assert.Equal("Available Skill Points (SP): 6", Text("SkillPoints"));
-            Tap("UpgradeDamage");
+            // An ad stamp saved by an earlier launch is ahead of this launch's clock.
+            PlayerPrefs.SetFloat("lastAds", Time.realtimeSinceStartup + 1000);
+            Assert.Contains("Ad: ShowNow", Log(() => Tap("UpgradeDamage")));
             Assert.Equal((1, 5), (PlayerPrefs.GetInt("Skill_0_lvl"), PlayerPrefs.GetInt("AvailableSkillPoints")));
             Assert.Equal(1.05f, Pc.dmg_multiplier, 3);
             Tap("UpgradeSpeed");
