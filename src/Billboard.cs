@@ -37,7 +37,7 @@ public class Billboard : MonoBehaviour {
 		width = cam.pixelWidth;
 		height = cam.pixelHeight;
 
-		float num1 = Mathf.Sqrt( ( width * width ) + ( height * height ) ) * Mathf.Tan( cam.fieldOfView * Mathf.Deg2Rad );
-		return Mathf.Max( 0.0001f, textDepth / num1 * 100 );
+		float viewSize = Mathf.Sqrt( ( width * width ) + ( height * height ) ) * Mathf.Tan( cam.fieldOfView * Mathf.Deg2Rad );
+		return Mathf.Max( 0.0001f, textDepth / viewSize * 100 );
 	}
 }

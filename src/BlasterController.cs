@@ -8,8 +8,8 @@ public class BlasterController : MonoBehaviour
     /// <summary>
     /// Private; callers must pass an index within blasters.
     /// </summary>
-    void Blast(int blusterNumber)
+    void Blast(int blasterNumber)
     {
-        blasters[blusterNumber].Blast();
+        blasters[blasterNumber].Blast();
     }
 }

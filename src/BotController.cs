@@ -30,7 +30,7 @@ public class BotController : MonoBehaviour {
   	
 	private float runSpeed;
 	private float turnSpeed;
-	private bool isded;
+	private bool isDead;
     private float punchTime; 
     private bool wasPunched;
 	private Quaternion origRotation;
@@ -46,7 +46,7 @@ public class BotController : MonoBehaviour {
 	private Quaternion tq;
     private bool fly;
 	
-	private float ddd;
+	private float sqrDistToPlayer;
 	private float dddxy;
 	public bool iNeed = false;
 	
@@ -56,9 +56,9 @@ public class BotController : MonoBehaviour {
 	private Transform trPlayer;
 	private PlayerController plc;
 	private BlasterController blasterController;
-	private int tmp_s;
+	private int randomState;
 	private float attackTimer;
-	private float dedtimer;
+	private float deadTimer;
 		
 	
 	
@@ -84,7 +84,7 @@ public class BotController : MonoBehaviour {
 		gm = GameManager.instance;
 		plc = gm.GetComponent<PlayerController>();
 		trPlayer = RealPlayerController.Instance.transform;
-		dedtimer = DEADTIMER;
+		deadTimer = DEADTIMER;
 		
 		healthCurrent = healthMax;
 		
@@ -156,7 +156,7 @@ public class BotController : MonoBehaviour {
 	void Update() {
 		
 		if (gm.gameState == GameManager.GameState.Play) {
-			if (!isded) {
+			if (!isDead) {
 				if (healthCurrent > 0) {
 					
 					if (!wasPunched) {
@@ -185,17 +185,17 @@ public class BotController : MonoBehaviour {
 						if (Time.frameCount % 12 == 0) {
 							// Range 1 to 79 never gives 0, so only run and walk can come from
 							// here; all other values leave the state unchanged.
-							tmp_s = Random.Range(1, 80);
-							if (tmp_s == AIDLE) ChangeState(AIDLE); else if (tmp_s == ARUN) ChangeState(ARUN); else if (tmp_s == AWALK) ChangeState(AWALK);
+							randomState = Random.Range(1, 80);
+							if (randomState == AIDLE) ChangeState(AIDLE); else if (randomState == ARUN) ChangeState(ARUN); else if (randomState == AWALK) ChangeState(AWALK);
 						}
 						
 						//bots follows the player
 						
 						if (gameObject.CompareTag("Animal")) {
-							ddd = (transform.position - trPlayer.position).sqrMagnitude;
+							sqrDistToPlayer = (transform.position - trPlayer.position).sqrMagnitude;
 							// Animals beyond 80 units are removed unless iNeed is set.
-							if (ddd > DISTTODESTROYSQR && !iNeed) Destroy(gameObject);			//destroy animal in distance	
-							if (ddd < distToFollow && agressive) {
+							if (sqrDistToPlayer > DISTTODESTROYSQR && !iNeed) Destroy(gameObject);			//destroy animal in distance	
+							if (sqrDistToPlayer < distToFollow && agressive) {
 								runSpeed = speedAnimal;
 								transform.rotation = Quaternion.LookRotation(trPlayer.position - transform.position, Vector3.up);
 								tq = transform.rotation;
@@ -208,17 +208,17 @@ public class BotController : MonoBehaviour {
 									transform.rotation = Quaternion.Euler(0, tq.eulerAngles.y + 180, 0);
 								}
 								
-								if (ddd < distToAttack * 0.75f) ChangeState(AATTACK);
+								if (sqrDistToPlayer < distToAttack * 0.75f) ChangeState(AATTACK);
 								
 								// Damage lands at most once every timeAttack seconds, measured
 								// from the head, not the body.
 								if (attackTimer <= 0) {
-										// tmp_s is forced to 0, so the walk branch below never
+										// randomState is forced to 0, so the walk branch below never
 										// runs.
-										tmp_s = 0;
+										randomState = 0;
 										attackTimer = timeAttack;
 										
-										if (tmp_s == 0 && (head.transform.position - trPlayer.position).sqrMagnitude < distToAttack) {
+										if (randomState == 0 && (head.transform.position - trPlayer.position).sqrMagnitude < distToAttack) {
 											// Only bots without a blaster bite; the red flash
 											// needs an object named FadeRed.
 											if (blasterController == null) {
@@ -229,17 +229,17 @@ public class BotController : MonoBehaviour {
 											
 											ChangeState(AATTACK);
 										}	
-										else if (tmp_s == 1 && ddd < distToAttack * 2) {
+										else if (randomState == 1 && sqrDistToPlayer < distToAttack * 2) {
 											ChangeState(AWALK);
 										}	
-										if (ddd > distToAttack * 2) ChangeState(ARUN);									
+										if (sqrDistToPlayer > distToAttack * 2) ChangeState(ARUN);									
 									} else {
 										attackTimer -= Time.deltaTime;
 									}
 								
 								// Slows to a quarter of speed inside three quarters of the attack
 								// distance so the animal does not overrun.
-								if(ddd < distToAttack * 0.75f) {
+								if(sqrDistToPlayer < distToAttack * 0.75f) {
 									runSpeed = speedAnimal/4f;
 								}
 								else {
@@ -254,7 +254,7 @@ public class BotController : MonoBehaviour {
 				} else {
 					// Objects tagged Comp never enter the death path.
 					if(!gameObject.CompareTag("Comp")) {
-						isded = true;
+						isDead = true;
 						
 						animator.SetBool("dead", true);
 						
@@ -292,8 +292,8 @@ public class BotController : MonoBehaviour {
 			}			
 		} else {
 			// Outside PLAY the timer counts down, and after 30 seconds the bot is removed.
-			dedtimer-= Time.deltaTime;
-			if(dedtimer<0){
+			deadTimer-= Time.deltaTime;
+			if(deadTimer<0){
 				// Runs once: Update is switched off while the particles and removal play out.
 				StartCoroutine(DeathParticles(4.8f));
 				Destroy(gameObject, 5f);

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class HealthIndicator : MonoBehaviour {
 	
-	GameObject p;
+	GameObject cam;
 	BotController botc;
 	
     public Transform ind;
@@ -11,7 +11,7 @@ public class HealthIndicator : MonoBehaviour {
 	private float eatingPercents;
 	
 	void Awake() {
-		p = GameObject.Find("Camera");
+		cam = GameObject.Find("Camera");
 	}
 	
 	void Start() {
@@ -35,7 +35,7 @@ public class HealthIndicator : MonoBehaviour {
 		    indb.localScale = new Vector3(1 - proc, 1, 1);
 			
 		}
-        transform.LookAt(p.transform.position);
+        transform.LookAt(cam.transform.position);
 
 	}
 	

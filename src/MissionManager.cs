@@ -21,7 +21,7 @@ public class MissionManager : MonoBehaviour
     public Text misText;
     public Text misProgress;
     public Text misCountText;
-    private bool misCopmlite;
+    private bool misComplete;
     public GameObject misWindow;
 
 
@@ -41,23 +41,23 @@ public class MissionManager : MonoBehaviour
     {
 
         // Completion is checked each frame. SetMission pays out once and clears the mission.
-        if (myMisId == 1 && !misCopmlite)
+        if (myMisId == 1 && !misComplete)
         {
 
             misProgress.text = objectCurrent.ToString() + "/" + objectMax.ToString();
             if (objectCurrent >= objectMax)
             {
-                misCopmlite = true;
+                misComplete = true;
                 SetMission();
             }
         }
 
-        if (myMisId == 2 && !misCopmlite)
+        if (myMisId == 2 && !misComplete)
         {
             misProgress.text = killCurrent.ToString() + "/" + killMax.ToString();
             if (killCurrent >= killMax)
             {
-                misCopmlite = true;
+                misComplete = true;
                 SetMission();
             }
         }
@@ -67,7 +67,7 @@ public class MissionManager : MonoBehaviour
 
     public void SetMission()
     {
-        if (misCopmlite)
+        if (misComplete)
         {
             if (myMisId == 1)
             {
@@ -91,7 +91,7 @@ public class MissionManager : MonoBehaviour
             misProgress.text = "?/?";
             misCountText.text = "0";
             myMisId = 0;
-            misCopmlite = false;
+            misComplete = false;
 
         }
     }
