@@ -38,7 +38,7 @@ public class AllayManager : MonoBehaviour {
             hChild.tag = "ally";
             // The copy keeps the ally settings set just before; the reset that follows affects
             // only the template.
-            GameObject c = Instantiate(hChild, StartPos.transform.position, StartPos.transform.rotation) as GameObject;
+            Instantiate(hChild, StartPos.transform.position, StartPos.transform.rotation);
             
             hChild.GetComponent<allyScript>().iAmYourChild = false;
             hChild.GetComponent<allyScript>().isAlly = false;

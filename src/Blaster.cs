@@ -26,7 +26,7 @@ public class Blaster : MonoBehaviour {
 	public void Blast()
 	{
 		//Instantiate a laser beam object in the position and rotation of the blaster
-		GameObject g = Instantiate(laserBeam, transform.position, transform.rotation) as GameObject;
+		GameObject g = Instantiate(laserBeam, transform.position, transform.rotation);
         
 
        

@@ -133,7 +133,7 @@ public class GameManager : MonoBehaviour
         CurrencyText.text = playerInfo.xpCurrency.ToString();
         // The XP needed for the next level grows by 250 per level. For example, at PLEVEL 1 the
         // bar fills at 500 XP and at PLEVEL 3 it fills at 1000.
-        xpBar.fillAmount = (float)playerInfo.XP / (float)(250 + playerInfo.PLEVEL * 250);
+        xpBar.fillAmount = (float)playerInfo.XP / (250 + playerInfo.PLEVEL * 250);
 
         // The joystick is read only while playing, so JoyPos keeps its last value during a pause.
         if (gameState == GameState.Play)
@@ -600,16 +600,16 @@ public class GameManager : MonoBehaviour
         LoadTrails();
 
         // Each upgrade level adds 100 to its maximum, for example healthLvl 2 gives 300.
-        GetComponent<PlayerController>().healthMax = 100 + Mathf.RoundToInt(100 * (PlayerPrefs.GetInt("healthLvl")));
+        GetComponent<PlayerController>().healthMax = 100 + 100 * PlayerPrefs.GetInt("healthLvl");
         GetComponent<PlayerController>().healthCurrent = GetComponent<PlayerController>().healthMax;
 
-        GetComponent<PlayerController>().oxygenMax = 100 + Mathf.RoundToInt(100 * (PlayerPrefs.GetInt("foodLvl")));
+        GetComponent<PlayerController>().oxygenMax = 100 + 100 * PlayerPrefs.GetInt("foodLvl");
         GetComponent<PlayerController>().oxygenCurrent = GetComponent<PlayerController>().oxygenMax;
 
-        GetComponent<PlayerController>().rageMax = 100 + Mathf.RoundToInt(100 * (PlayerPrefs.GetInt("waterLvl")));
+        GetComponent<PlayerController>().rageMax = 100 + 100 * PlayerPrefs.GetInt("waterLvl");
         GetComponent<PlayerController>().rageCurrent = 0;
 
-        GetComponent<PlayerController>().energyMax = 100 + Mathf.RoundToInt(100 * (PlayerPrefs.GetInt("agilityLvl")));
+        GetComponent<PlayerController>().energyMax = 100 + 100 * PlayerPrefs.GetInt("agilityLvl");
         GetComponent<PlayerController>().energyCurrent = GetComponent<PlayerController>().energyMax;
 
         // A tutor value of 0 means the tutorial has not been seen, so its panel opens with the
@@ -628,7 +628,7 @@ public class GameManager : MonoBehaviour
 
         // Each skill level adds 10 percent damage, and Horn multiplies the total. For example,
         // level 5 with Horn 1 gives 1.5 × 2 = 3.
-        GetComponent<PlayerController>().dmg_multiplier = (1f + (float)PlayerPrefs.GetInt("Skill_0_lvl", 0) / 10f) * (1 + PlayerPrefs.GetInt("Horn", 0));
+        GetComponent<PlayerController>().dmg_multiplier = (1f + PlayerPrefs.GetInt("Skill_0_lvl", 0) / 10f) * (1 + PlayerPrefs.GetInt("Horn", 0));
     }
 
     private void LoadTrails()

@@ -7,7 +7,7 @@ public class Init : MonoBehaviour {
 	void Awake () {
 		foreach (var item in prefs) {
 			// Keeps the prefab name so Find by name works without the Clone suffix.
-			GameObject go = (GameObject) Instantiate(item);
+			GameObject go = Instantiate(item);
 			go.name = item.name;
 		}
 	}

@@ -368,9 +368,7 @@ public class PlayerController : MonoBehaviour
 			attackf = attacktimer;
 			if (attackf > 0.2 && PTC.coltag == "Animal") {
 				if (PTC.colobj != null) {
-					GameObject go = PTC.colobj;
-
-					BotController contr = (BotController)go.GetComponent (typeof(BotController));
+					BotController contr = PTC.colobj.GetComponent<BotController>();
 					contr.healthCurrent -= Damage * dmg_multiplier; 
 					contr.agressive = true;
                     // Knock-back with force 5000 is applied only on a killing blow.
@@ -546,7 +544,7 @@ public class PlayerController : MonoBehaviour
             {
 				EatfCheck=true;
 				if (PTC.coltag == "food") {
-					BotController bot = PTC.colobj.GetComponent ("BotController") as BotController;
+					BotController bot = PTC.colobj.GetComponent<BotController>();
 					if (bot != null) {
                         bot.eatTimes++;
                         oxygenCurrent+=3;
@@ -878,7 +876,7 @@ public class PlayerController : MonoBehaviour
 
 			// Rebuilt each step from maxspeed, the inspector runSpeed saved in FindPlayer, so the
 			// multiplier never compounds: base 10 with multiplier 1 gives 100 * 1 / 20 + 10 = 15.
-			runSpeed = 100*runSpeed_multiplier / (20 ) + (maxspeed);
+			runSpeed = 100*runSpeed_multiplier / 20 + maxspeed;
 
 			if(!isJetpack)
 			{ 
@@ -1191,10 +1189,10 @@ public class PlayerController : MonoBehaviour
             speedTimer = 0;
         }
        
-            barHealth.fillAmount = (float)(healthCurrent) / healthMax;
-            barEnergy.fillAmount = (float)(energyCurrent) / energyMax;
-            barFood.fillAmount = (float)(oxygenCurrent) / oxygenMax;
-			barWater.fillAmount = (float)(rageCurrent) / rageMax;
+            barHealth.fillAmount = (float)healthCurrent / healthMax;
+            barEnergy.fillAmount = (float)energyCurrent / energyMax;
+            barFood.fillAmount = (float)oxygenCurrent / oxygenMax;
+			barWater.fillAmount = (float)rageCurrent / rageMax;
         
         // Pickups and spells can push values above max; they are capped here once a frame, after
         // the bars are drawn.

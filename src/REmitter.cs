@@ -20,9 +20,9 @@ public class REmitter : MonoBehaviour {
 	IEnumerator Timer() {
 		isReady = false;
 		pS.Play(true);
-		yield return new WaitForSeconds( (float)Random.Range(minSec, maxSec) );
+		yield return new WaitForSeconds( Random.Range(minSec, maxSec) );
 		pS.Stop(true);
-		yield return new WaitForSeconds( (float)Random.Range(minSec, maxSec) );
+		yield return new WaitForSeconds( Random.Range(minSec, maxSec) );
 		isReady = true;
 	}
 	

@@ -30,7 +30,7 @@ public class Radar : MonoBehaviour
 
  		private void Update(){
 
-			a = pltr.transform.rotation.eulerAngles.y;
+			a = pltr.rotation.eulerAngles.y;
 			transform.rotation = Quaternion.Euler(0, 0, a);
 
 			// All symbols are hidden first so slots without a live animal stay invisible this
@@ -42,9 +42,9 @@ public class Radar : MonoBehaviour
 			
 			// Animal index maps directly to symbol slot, so gr must be at least as long as
 			// plc.animals.
-			for (int i = 0; i < plc.animals.Count && i<plc.animals.Count;i++){
+			for (int i = 0; i < plc.animals.Count;i++){
 				
-				if(plc.animals[i]!=null && i<plc.animals.Count){
+				if(plc.animals[i]!=null){
 					Vector3 distance = plc.animals[i].transform.position - pltr.position;
 					// Squared-distance cutoff: 4950 is about 70 units.
 					if (distance.sqrMagnitude < 4950f)

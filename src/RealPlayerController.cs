@@ -56,7 +56,7 @@ public class RealPlayerController : MonoBehaviour
 	void Start ()
     {
         pc = PlayerController.Instance;       
-        slamObject = Instantiate(slamObjectPrefab) as GameObject;
+        slamObject = Instantiate(slamObjectPrefab);
         slamObject.SetActive(false);
 
 

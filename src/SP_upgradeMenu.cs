@@ -130,11 +130,11 @@ public class SP_upgradeMenu : MonoBehaviour
 	{
 		// Damage gains 5% per level, times (1 + Horn); level 4 with Horn 1 gives 1.2 × 2 = 2.4.
 		playerController.dmg_multiplier = (1+(float)PlayerPrefs.GetInt("Skill_0_lvl")/20)*(1+PlayerPrefs.GetInt("Horn",0));
-		playerController.runSpeed_multiplier = 1 + (float)PlayerPrefs.GetInt("Skill_1_lvl") / MAXUPGRADE;
+		playerController.runSpeed_multiplier = 1 + PlayerPrefs.GetInt("Skill_1_lvl") / MAXUPGRADE;
 		var all_skills = FindObjectsOfType<btnCd>();
 		foreach (var skill in all_skills)	{
 			// Cooldown drops 10% per dash level; level 10 gives a multiplier of 0.
-			skill.CD_multiplier = 1 - (float)PlayerPrefs.GetInt("Skill_2_lvl") / MAXUPGRADE;
+			skill.CD_multiplier = 1 - PlayerPrefs.GetInt("Skill_2_lvl") / MAXUPGRADE;
 		}
 	}
 

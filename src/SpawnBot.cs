@@ -34,7 +34,7 @@ public class SpawnBot : MonoBehaviour {
 
 	SpawnBotInit spawnBotInit;
 	bool[] AvailableBots;
-	int AllChanches = 0;
+	int AllChances = 0;
 
 	Terrain terrain;
 	TerrainData terrainData;
@@ -104,7 +104,7 @@ public class SpawnBot : MonoBehaviour {
 			if (AvailableBots[i])
 			{
 				// Sum of weights of allowed types; the range for the weighted pick below.
-				AllChanches += spawnBotInit.botsToSpawn[i].ChanceWeight;
+				AllChances += spawnBotInit.botsToSpawn[i].ChanceWeight;
 			}
 		}
 	}
@@ -142,17 +142,17 @@ public class SpawnBot : MonoBehaviour {
 				// close.
 				if(minDistance>90f){
 					
-					GameObject U = uniqueSpawnObjects[0];
+					GameObject uniqueObject = uniqueSpawnObjects[0];
 					// Grade 3 or above uses the second unique prefab, so the list needs two
 					// entries then.
 					if (PerfomanceChecker.PerfomanceGrade >= 3)
 					{
-						U = uniqueSpawnObjects[1];
+						uniqueObject = uniqueSpawnObjects[1];
 					}
 
-					g=Instantiate(U,transform.position + new Vector3(0,gh,0),Quaternion.Euler(0,Random.Range(0f, 360f),0)) as GameObject;//spawn object +
+					g=Instantiate(uniqueObject,transform.position + new Vector3(0,gh,0),Quaternion.Euler(0,Random.Range(0f, 360f),0));//spawn object +
 					g.transform.SetParent(trBots);
-					g.name = U.name;
+					g.name = uniqueObject.name;
 				}
 			}
 			
@@ -163,9 +163,9 @@ public class SpawnBot : MonoBehaviour {
 		
 		// Weighted pick: with weights 5 and 3, a roll of 6 passes the first type (6-5=1) and lands
 		// on the second (1-3<0).
-		int randTypeBot = Random.Range(0, AllChanches);
+		int randTypeBot = Random.Range(0, AllChances);
         
-		// Default used when no type is allowed and AllChanches is zero.
+		// Default used when no type is allowed and AllChances is zero.
 		botToSpawn = spawnBotInit.botsToSpawn[0];
 		for (int i = 0; randTypeBot >=0 && i < AvailableBots.Length; i++)
 		{
@@ -205,7 +205,7 @@ public class SpawnBot : MonoBehaviour {
 				}
 				
 				if(minDistance > 90f) {
-					g = Instantiate(botToSpawn.prefab,transform.position + new Vector3(0,gh,0),Quaternion.Euler(0, Random.Range(0f, 360f),0)) as GameObject;//spawn object +
+					g = Instantiate(botToSpawn.prefab,transform.position + new Vector3(0,gh,0),Quaternion.Euler(0, Random.Range(0f, 360f),0));//spawn object +
 					g.transform.SetParent(trBots);
 					g.name = botToSpawn.prefab.name;
 
@@ -252,7 +252,7 @@ public class SpawnBot : MonoBehaviour {
 								
 				Vector3 p=transform.position;
 								
-				g=Instantiate(botToSpawn.prefab,p,Quaternion.Euler(0,Random.Range(0,359),0)) as GameObject;//spawn object +
+				g=Instantiate(botToSpawn.prefab,p,Quaternion.Euler(0,Random.Range(0,359),0));//spawn object +
 				g.transform.SetParent(trBots);
 				g.name = botToSpawn.prefab.name;
 

@@ -85,7 +85,7 @@ public class SpawnBotInit : MonoBehaviour
 			return;
 		}
 		
-		GameObject trBots = new GameObject("BotsContainer");
+		new GameObject("BotsContainer");
 		
 		playertr=RealPlayerController.Instance.transform;
 

@@ -93,10 +93,10 @@ public class UpgradeManager : MonoBehaviour
 
         // Maxima are read back from PlayerPrefs right after they were set, so they match the saved
         // levels. Example: healthLvl 3 gives healthMax 100 + 300 = 400.
-        GetComponent<PlayerController>().healthMax = 100 + Mathf.RoundToInt(100 * PlayerPrefs.GetInt("healthLvl"));
-        GetComponent<PlayerController>().rageMax = 100 + Mathf.RoundToInt(100 * PlayerPrefs.GetInt("waterLvl"));
-        GetComponent<PlayerController>().oxygenMax = 100 + Mathf.RoundToInt(100 * PlayerPrefs.GetInt("foodLvl"));
-        GetComponent<PlayerController>().energyMax = 100 + Mathf.RoundToInt(100 * PlayerPrefs.GetInt("agilityLvl"));
+        GetComponent<PlayerController>().healthMax = 100 + 100 * PlayerPrefs.GetInt("healthLvl");
+        GetComponent<PlayerController>().rageMax = 100 + 100 * PlayerPrefs.GetInt("waterLvl");
+        GetComponent<PlayerController>().oxygenMax = 100 + 100 * PlayerPrefs.GetInt("foodLvl");
+        GetComponent<PlayerController>().energyMax = 100 + 100 * PlayerPrefs.GetInt("agilityLvl");
         // "Skill_0_lvl" adds 10% per level and "Horn" (capital H, a different key from "horn"
         // saved below) adds a whole multiple. Example: Skill_0_lvl 5 and Horn 1 give 1.5 * 2 = 3.
         GetComponent<PlayerController>().dmg_multiplier = (1+PlayerPrefs.GetInt("Skill_0_lvl") / 10f) * (1+PlayerPrefs.GetInt("Horn",0));

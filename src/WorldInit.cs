@@ -11,7 +11,7 @@ public class WorldInit : MonoBehaviour {
 		{
 			if(prefabs[i] != null)
 			{
-				GameObject go = Instantiate(prefabs[i]) as GameObject;
+				Instantiate(prefabs[i]);
 
 				if(Contains(batches, i))
 				{
