@@ -39,7 +39,7 @@ namespace Play
         /// Runs the frame of an input and the next one, so that a scene that it loaded has run
         /// its Start before the player sees it and acts again.
         /// </summary>
-        static void Settle()
+        public static void Settle()
         {
             Engine.Frame();
             Engine.Frame();

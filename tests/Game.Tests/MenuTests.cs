@@ -34,8 +34,7 @@ namespace Game.Tests
 
             GameObject.Find("Level2").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.True(Shown("Loading"));
-            Engine.Frame();
-            Engine.Frame();
+            Play.Host.Settle();
             Assert.Equal("Game", Scene);
             Assert.Equal(0, PlayerPrefs.GetInt("GAMEMODE"));
             Assert.Equal(2, PlayerPrefs.GetInt("LevelCurrent"));

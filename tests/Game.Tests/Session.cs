@@ -29,8 +29,7 @@ namespace Game.Tests
             Fresh(save.Prepend(("tutor", 1)).ToArray());
             Host.Start();
             SceneManager.LoadScene("Game");
-            Engine.Frame();
-            Engine.Frame();
+            Host.Settle();
         }
 
         static void Fresh((string key, int value)[] save)
